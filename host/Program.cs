@@ -26,10 +26,7 @@ for (string line; (line = Console.ReadLine()) != null;)
         Engine.Frame();
     }
     else
-    {
         Console.WriteLine("Type a button's handler, such as clickPlay, clickShop or ClickHideOnOff, or `wait S` to run S seconds.");
-        continue;
-    }
     Show();
 }
 
