@@ -43,12 +43,13 @@ namespace UnityEngine
 
         static GameObject Clone(GameObject g, Dictionary<Object, Object> map)
         {
+            var children = g.Children();
             var n = (GameObject)g.MemberwiseClone();
             map[g] = n;
             n.components = g.components.Select(c => (Component)(map[c] = (Component)c.MemberwiseClone())).ToList();
             foreach (var b in n.components.OfType<MonoBehaviour>()) b.awoken = b.started = false;
             Engine.objects.Add(n);
-            foreach (var child in g.Children()) Clone(child, map);
+            foreach (var child in children) Clone(child, map);
             return n;
         }
 
@@ -176,7 +177,7 @@ namespace UnityEngine
         static void Each(string message, Func<MonoBehaviour, bool> pick)
         {
             foreach (var b in Object.FindObjectsOfType<MonoBehaviour>())
-                if (b && b.gameObject.activeInHierarchy && pick(b)) b.Send(message);
+                if (b.gameObject.activeInHierarchy && pick(b)) b.Send(message);
         }
 
         internal static bool Step(MonoBehaviour b, IEnumerator routine)

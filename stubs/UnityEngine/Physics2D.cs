@@ -54,6 +54,9 @@ namespace UnityEngine
         {
             var colliders = Object.FindObjectsOfType<BoxCollider2D>().Where(c => c.enabled).ToList();
             foreach (var body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => !b.isKinematic))
+            {
+                var own = body.GetComponent<BoxCollider2D>();
+                bool solid = own != null && own.enabled && !own.isTrigger;
                 for (int axis = 0; axis < 2; axis++)
                 {
                     float move = body.velocity[axis] * Time.deltaTime;
@@ -61,8 +64,7 @@ namespace UnityEngine
                     var p = body.transform.position;
                     p[axis] += move;
                     body.transform.position = p;
-                    var own = body.GetComponent<BoxCollider2D>();
-                    if (own == null || !own.enabled || own.isTrigger) continue;
+                    if (!solid) continue;
                     foreach (var wall in colliders.Where(c => !c.isTrigger && CanTouch(own, c) && Meet(own, c, -1e-4f)))
                     {
                         p = body.transform.position;
@@ -73,6 +75,7 @@ namespace UnityEngine
                         body.velocity = v;
                     }
                 }
+            }
 
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
