@@ -41,7 +41,7 @@ public class ADControll : MonoBehaviour {
         else
         {
             RequestInterstitial();
-            interstitial.Show();
+            interstitial.OnAdLoaded += (sender, args) => interstitial.Show();
         }
     }
 
@@ -74,6 +74,8 @@ public class ADControll : MonoBehaviour {
 		#if UNITY_IOS
 		id_app_int = ID_Int_iOS;
 		#endif
+		if (interstitial != null)
+			interstitial.Destroy();
 		interstitial = new InterstitialAd(id_app_int);
 		AdRequest request = new AdRequest.Builder()
 			.Build();

@@ -393,6 +393,15 @@ public class GameTests
     }
 
     [Fact]
+    public void GameOverBeforeTheInterstitialHasLoadedShowsItOnceLoaded()
+    {
+        Play();
+        Engine.Run(1.1f);
+        Press(Find<UIManager>().GameOver);
+        Assert.Contains("Interstitial interstitial-android shown", Output(() => Engine.Run(1.1f)));
+    }
+
+    [Fact]
     public void RestartReloadsTheRoundAndExitGoesBackToTheMenu()
     {
         Play();

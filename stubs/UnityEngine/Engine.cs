@@ -150,6 +150,8 @@ namespace UnityEngine
         internal static List<Object> doomed = new List<Object>();
         internal static List<(MonoBehaviour b, string m, float t)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static List<(MonoBehaviour b, IEnumerator e)> routines = new List<(MonoBehaviour, IEnumerator)>();
+        /// <summary>Called at the end of each frame, whatever Time.timeScale is, by services that run in real time.</summary>
+        internal static event Action FrameEnded;
 
         public static void Run(float seconds)
         {
@@ -172,6 +174,7 @@ namespace UnityEngine
             Each("LateUpdate", b => b.started);
             foreach (var o in doomed.ToList()) Kill(o);
             doomed.Clear();
+            FrameEnded?.Invoke();
         }
 
         static void Each(string message, Func<MonoBehaviour, bool> pick)

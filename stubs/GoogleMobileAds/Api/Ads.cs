@@ -1,6 +1,8 @@
 // Stand-in for the Google Mobile Ads plugin, an ad service that can't be had here: no ad is fetched
-// or drawn. Loading succeeds at once; each load, show, hide and destroy is written with Debug.Log,
-// and Showing tells whether a banner or an interstitial is on screen.
+// or drawn. A banner loads at once, an interstitial a second of frames after LoadAd whatever the
+// time scale; each load, show, hide and destroy is written with Debug.Log, and Showing tells whether
+// a banner or an interstitial is on screen.
+using System;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -46,15 +48,26 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         public static bool Showing { get; private set; }
+        public event EventHandler<EventArgs> OnAdLoaded;
         readonly string adUnitId;
         bool loaded;
+        float loading;
 
         public InterstitialAd(string adUnitId) => this.adUnitId = adUnitId;
 
         public void LoadAd(AdRequest request)
         {
+            loading = 1;
+            Engine.FrameEnded += Load;
+        }
+
+        void Load()
+        {
+            if ((loading -= Time.fixedDeltaTime) > 0.001f) return;
+            Engine.FrameEnded -= Load;
             loaded = true;
             Debug.Log($"Interstitial {adUnitId} loaded");
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() => loaded;
@@ -67,6 +80,7 @@ namespace GoogleMobileAds.Api
 
         public void Destroy()
         {
+            Engine.FrameEnded -= Load;
             Showing = loaded = false;
             Debug.Log($"Interstitial {adUnitId} destroyed");
         }
