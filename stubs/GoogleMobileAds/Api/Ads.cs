@@ -51,19 +51,19 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdLoaded;
         readonly string adUnitId;
         bool loaded;
-        float loading;
+        int framesLeft;
 
         public InterstitialAd(string adUnitId) => this.adUnitId = adUnitId;
 
         public void LoadAd(AdRequest request)
         {
-            loading = 1;
+            framesLeft = (int)Math.Round(1 / Time.fixedDeltaTime);
             Engine.FrameEnded += Load;
         }
 
         void Load()
         {
-            if ((loading -= Time.fixedDeltaTime) > 0.001f) return;
+            if (--framesLeft > 0) return;
             Engine.FrameEnded -= Load;
             loaded = true;
             Debug.Log($"Interstitial {adUnitId} loaded");
