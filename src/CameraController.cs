@@ -124,10 +124,6 @@ public class CameraController : MonoBehaviour {
         var p = (Vector3)bounds.Clamp(viewBounds);
         p.z = transform.position.z;
 
-        var loc = m_PlayerToFollow.position;
-        loc.y = Mathf.Max(loc.y, 0);
-        loc.z = -10f;
-
         // Eases toward the target by a fixed fraction each frame. For example, 0.02 * 15 moves it
         // 30% of the remaining distance.
         transform.position = Vector3.Lerp(transform.position, p, Time.fixedDeltaTime * velocity);

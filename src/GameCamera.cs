@@ -20,10 +20,6 @@ public class GameCamera : MonoBehaviour {
         if (target)
         {
 
-            Vector3 temp = transform.position;
-
-            temp.x = target.position.x;
-
             // Follows only the target's x, clamped to xMin..xMax.
             transform.position = new Vector3(Mathf.Clamp(target.position.x, xMin, xMax), transform.position.y, transform.position.z);
         }
