@@ -176,7 +176,7 @@ public static class CameraExtensions
     {
         // Uses the screen aspect rather than camera.aspect, so the result matches only a
         // full-screen camera.
-        float screenAspect = (float)Screen.width / (float)Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
         float cameraHeight = camera.orthographicSize * 2;
         Bounds bounds = new Bounds(
             camera.transform.position,
