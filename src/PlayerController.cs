@@ -62,17 +62,17 @@ public class PlayerController : MonoBehaviour {
     {
         // facingLeft true moves toward +x, the same convention the enemies use.
         facingLeft = true;
-        Vector3 scaleEnemy = transform.localScale;
-        scaleEnemy.x = 1;
-        transform.localScale = scaleEnemy;
+        Vector3 scalePlayer = transform.localScale;
+        scalePlayer.x = 1;
+        transform.localScale = scalePlayer;
     }
 
     public void clickRight()
     {
         facingLeft = false;
-        Vector3 scaleEnemy = transform.localScale;
-        scaleEnemy.x = -1;
-        transform.localScale = scaleEnemy;
+        Vector3 scalePlayer = transform.localScale;
+        scalePlayer.x = -1;
+        transform.localScale = scalePlayer;
     }
 
     public void ClickHideOnOff()
@@ -116,8 +116,8 @@ public class PlayerController : MonoBehaviour {
     void Flip()
     {
         facingLeft = !facingLeft;
-        Vector3 scaleEnemy = transform.localScale;
-        scaleEnemy.x *= -1;
-        transform.localScale = scaleEnemy;
+        Vector3 scalePlayer = transform.localScale;
+        scalePlayer.x *= -1;
+        transform.localScale = scalePlayer;
     }
 }
