@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 // The engine stand-in's state is static, as the engine's is.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job played through the host's own scenes and frames, as the program joins them.</summary>
+/// <summary>The game played through the host's own scenes and frames, as the program runs them.</summary>
 public class GameTests
 {
     public GameTests()
